@@ -1,0 +1,13 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="manage_Login" %>
+<!DOCTYPE html>
+<html>
+<head><meta charset="utf-8" /><title>管理员登录</title></head>
+<body>
+    <form id="form1" runat="server">
+        <h3>管理员登录</h3>
+        <p>用户名：<asp:TextBox ID="TxtUserName" runat="server" /></p>
+        <p>密码：<asp:TextBox ID="TxtPassword" runat="server" TextMode="Password" /></p>
+        <asp:Button ID="BtnLogin" runat="server" Text="登录" OnClick="BtnLogin_Click" />
+    </form>
+</body>
+</html>
