@@ -32,7 +32,8 @@ namespace EvreTix.Tests
             browser.Post("tbxTypeName", "乙" + id, "Button1", "保存");
             Assert.Contains("修改成功", browser.Html);
 
-            browser.Get("Mail/TypeSet.aspx?txtPage=1");
+            browser.Get("Mail/TypeSet.aspx?txtPage=1&type=a%20b");
+            Assert.Contains("&type=a+b>首页</a>", browser.Html);
             string pages = Regex.Match(browser.Html, "<span id=\"PageSize\">(\\d+)</span>").Groups[1].Value;
             Assert.Contains("<span id=\"Allnum\">" + pages + "</span>", browser.Html);
             browser.Get("Mail/TypeSet.aspx?txtPage=1&CurrentPage=" + (int.Parse(pages) - 1));

@@ -56,12 +56,12 @@ public partial class manage_Mail_MailMorSend : CustomerPageAction
     {
         function.AccessRulo();
         badmin.CheckIsLogin();
+        if (badmin.ChkPermissions("EmailManage") == false)
+        {
+            function.WriteErrMsg("没有权限进行此项操作");
+        }
         if (!IsPostBack)
         {
-            if (badmin.ChkPermissions("EmailManage") == false)
-            {
-                function.WriteErrMsg("没有权限进行此项操作");
-            }
             txtSendFrom.Text = SiteConfig.SiteInfo.Webmaster;
             TxtSenderEmail.Text = SiteConfig.SiteInfo.WebmasterEmail;
             bindList();

@@ -149,10 +149,10 @@ public partial class manage_Mail_TypeSet : CustomerPageAction
         {
             this.Nextpage.Enabled = true;
         }
-        this.Toppage.Text = "<a href=?Currentpage=0&txtPage=" + objPd.PageSize + "&type=" + Request["type"] + ">首页</a>";
+        this.Toppage.Text = "<a href=?Currentpage=0&txtPage=" + objPd.PageSize + "&type=" + HttpUtility.UrlEncode(Request["type"]) + ">首页</a>";
         if (this.Nextpage.Enabled == true)
         {
-            this.Nextpage.Text = "<a href=?Currentpage=" + UpPage.ToString() + "&txtPage=" + objPd.PageSize + "&type=" + Request["type"] + ">上一页</a>";
+            this.Nextpage.Text = "<a href=?Currentpage=" + UpPage.ToString() + "&txtPage=" + objPd.PageSize + "&type=" + HttpUtility.UrlEncode(Request["type"]) + ">上一页</a>";
         }
         else
         {
@@ -160,13 +160,13 @@ public partial class manage_Mail_TypeSet : CustomerPageAction
         }
         if (this.Downpage.Enabled == true)
         {
-            this.Downpage.Text = "<a href=?Currentpage=" + DownPage.ToString() + "&txtPage=" + objPd.PageSize + "&type=" + Request["type"] + ">下一页</a>";
+            this.Downpage.Text = "<a href=?Currentpage=" + DownPage.ToString() + "&txtPage=" + objPd.PageSize + "&type=" + HttpUtility.UrlEncode(Request["type"]) + ">下一页</a>";
         }
         else
         {
             this.Downpage.Text = "下一页";
         }
-        this.Endpage.Text = "<a href=?Currentpage=" + EndPage.ToString() + "&txtPage=" + objPd.PageSize + "&type=" + Request["type"] + ">尾页</a>";
+        this.Endpage.Text = "<a href=?Currentpage=" + EndPage.ToString() + "&txtPage=" + objPd.PageSize + "&type=" + HttpUtility.UrlEncode(Request["type"]) + ">尾页</a>";
         this.Nowpage.Text = currentPage.ToString();
         this.PageSize.Text = allpage.ToString();
 
