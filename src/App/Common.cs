@@ -10,7 +10,7 @@ namespace EvreTix.Common
         /// <summary>
         /// 后台访问规则：不在允许列表中的IP地址不能访问(列表为空时不限制)
         /// </summary>
-        public static void AccessRulo()
+        public static void AccessRule()
         {
             string allow = ConfigurationManager.AppSettings["AdminAllowIP"];
             if (!string.IsNullOrEmpty(allow) && Array.IndexOf(allow.Split(','), HttpContext.Current.Request.UserHostAddress) < 0)

@@ -54,7 +54,7 @@ public partial class manage_Mail_MailMorSend : CustomerPageAction
     protected Button BtnClear;
     protected void Page_Load(object sender, EventArgs e)
     {
-        function.AccessRulo();
+        function.AccessRule();
         badmin.CheckIsLogin();
         if (badmin.ChkPermissions("EmailManage") == false)
         {
@@ -131,7 +131,7 @@ public partial class manage_Mail_MailMorSend : CustomerPageAction
 
 
     /// <summary>
-    /// 选择模板output该模板中的内容
+    /// 选择模板输出该模板中的内容
     /// </summary> 
     protected void GetTempCon(Object sender, EventArgs e)
     {
@@ -161,8 +161,8 @@ public partial class manage_Mail_MailMorSend : CustomerPageAction
             for (int m = 0; m < txtSendTo.Items.Count; m++)
             {
                 double index = m + 1;
-                int proc0 = Convert.ToInt32(((index / (double)txtSendTo.Items.Count) * 100));
-                this.setProgress(proc0);
+                int percent = Convert.ToInt32(((index / (double)txtSendTo.Items.Count) * 100));
+                this.setProgress(percent);
                 if (DataValidator.IsEmail(txtSendTo.Items[m].Text.ToString()))
                 {
                     MailAddress ToAddr = new MailAddress(txtSendTo.Items[m].Text.ToString());
@@ -300,7 +300,7 @@ public partial class manage_Mail_MailMorSend : CustomerPageAction
 
     private void setProgress(int percent)
     {
-        string progressScript = "<script>SetPorgressBar('" + percent.ToString() + "'); </script>";
+        string progressScript = "<script>SetProgressBar('" + percent.ToString() + "'); </script>";
         Response.Write(progressScript);
         Response.Flush();
     }
