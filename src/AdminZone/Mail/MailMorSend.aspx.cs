@@ -89,8 +89,7 @@ public partial class manage_Mail_MailMorSend : CustomerPageAction
     protected void bindList()
     {
         B_MailType bll_type = new B_MailType();
-        DataTable dt = new DataTable();
-        dt = bll_type.Sel();
+        DataTable dt = bll_type.Sel();
         Type.DataSource = dt;
         Type.DataTextField = "TypeName";
         Type.DataValueField = "ID";
@@ -161,11 +160,11 @@ public partial class manage_Mail_MailMorSend : CustomerPageAction
             for (int m = 0; m < txtSendTo.Items.Count; m++)
             {
                 double index = m + 1;
-                int percent = Convert.ToInt32(((index / (double)txtSendTo.Items.Count) * 100));
+                int percent = Convert.ToInt32(((index / txtSendTo.Items.Count) * 100));
                 this.setProgress(percent);
-                if (DataValidator.IsEmail(txtSendTo.Items[m].Text.ToString()))
+                if (DataValidator.IsEmail(txtSendTo.Items[m].Text))
                 {
-                    MailAddress ToAddr = new MailAddress(txtSendTo.Items[m].Text.ToString());
+                    MailAddress ToAddr = new MailAddress(txtSendTo.Items[m].Text);
                     Message.ToAddress = ToAddr;
                     if (SendMail.Send(Message) == EvreTix.ZLEnum.MailState.InQueue)
                     {
@@ -183,9 +182,9 @@ public partial class manage_Mail_MailMorSend : CustomerPageAction
         {
             foreach (ListItem lst in txtSendTo.Items)
             {
-                if (lst.Selected && DataValidator.IsEmail(lst.Text.ToString()))
+                if (lst.Selected && DataValidator.IsEmail(lst.Text))
                 {
-                    MailAddress ToAddr = new MailAddress(lst.Text.ToString());
+                    MailAddress ToAddr = new MailAddress(lst.Text);
                     Message.ToAddress = ToAddr;
                     if (SendMail.Send(Message) == EvreTix.ZLEnum.MailState.InQueue)
                     {

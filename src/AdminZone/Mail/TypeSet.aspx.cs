@@ -83,24 +83,18 @@ public partial class manage_Mail_TypeSet : CustomerPageAction
     protected void Bind(DataTable dt)
     {
         int currentPage;
-        int CurrentPageID = 0;
         if (Request.Form["DropDownList1"] != null)
         {
-            CurrentPageID = Convert.ToInt32(Request.Form["DropDownList1"]);
+            currentPage = Convert.ToInt32(Request.Form["DropDownList1"]);
         }
         else
-            CurrentPageID = Convert.ToInt32(Request.QueryString["CurrentPage"]);
-
-        currentPage = CurrentPageID;
+            currentPage = Convert.ToInt32(Request.QueryString["CurrentPage"]);
 
         if (currentPage <= 0)
             currentPage = 1;
 
-        DataTable objPds = new DataTable();
-        objPds = dt;
-
         PagedDataSource objPd = new PagedDataSource();
-        objPd.DataSource = objPds.DefaultView;
+        objPd.DataSource = dt.DefaultView;
         objPd.AllowPaging = true;
         objPd.PageSize = 20;
 
@@ -114,7 +108,7 @@ public partial class manage_Mail_TypeSet : CustomerPageAction
         }
         objPd.CurrentPageIndex = currentPage - 1;
 
-        if (objPds != null && objPd.PageSize >= objPds.Rows.Count)
+        if (dt != null && objPd.PageSize >= dt.Rows.Count)
         {
             objPd.CurrentPageIndex = 0;
             currentPage = 1;
@@ -123,7 +117,7 @@ public partial class manage_Mail_TypeSet : CustomerPageAction
         this.Repeater1.DataSource = objPd;
         this.Repeater1.DataBind();
 
-        int allnum = objPds.Rows.Count;
+        int allnum = dt.Rows.Count;
         this.Allnum.Text = allnum.ToString();
 
         int allpage = objPd.PageCount;

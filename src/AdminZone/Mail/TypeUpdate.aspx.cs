@@ -51,7 +51,7 @@ public partial class manage_Mail_MailType : CustomerPageAction
     protected void Button1_Click(object sender, EventArgs e)
     {
         dt = bt.Sel(Convert.ToInt32(Request["Type"]));
-        mt.TypeName = tbxTypeName.Text.ToString().Trim();
+        mt.TypeName = tbxTypeName.Text.Trim();
         mt.ID = Convert.ToInt32(Request["Type"]);
         if (dt != null && dt.Rows.Count > 0)
         {

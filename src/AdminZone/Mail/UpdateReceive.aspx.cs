@@ -64,8 +64,7 @@ public partial class manage_Mail_MailSet : CustomerPageAction
     protected void bindtemp()
     {
         B_MailType bll = new B_MailType();
-        DataTable dt = new DataTable();
-        dt = bll.Sel();
+        DataTable dt = bll.Sel();
         Type.DataSource = dt;
         Type.DataTextField = "TypeName";
         Type.DataValueField = "ID";
