@@ -34,7 +34,7 @@ namespace EvreTix.Tests
 
             browser.Get("Mail/TypeSet.aspx?txtPage=1&type=a%20b");
             Assert.Contains("&type=a+b>首页</a>", browser.Html);
-            string pages = Regex.Match(browser.Html, "<span id=\"PageSize\">(\\d+)</span>").Groups[1].Value;
+            string pages = Regex.Match(browser.Html, "<span id=\"Allpage\">(\\d+)</span>").Groups[1].Value;
             Assert.Contains("<span id=\"Allnum\">" + pages + "</span>", browser.Html);
             browser.Get("Mail/TypeSet.aspx?txtPage=1&CurrentPage=" + (int.Parse(pages) - 1));
             Assert.Contains("<td>" + first + "</td><td>甲" + id + "</td>", browser.Html);

@@ -36,11 +36,11 @@ public partial class manage_Mail_TypeSet : CustomerPageAction
     protected Repeater Repeater1;
     protected Label Allnum;
     protected Label Toppage;
-    protected Label Nextpage;
+    protected Label Uppage;
     protected Label Downpage;
     protected Label Endpage;
     protected Label Nowpage;
-    protected Label PageSize;
+    protected Label Allpage;
     protected Label pagess;
     protected TextBox txtPage;
     protected DropDownList DropDownList1;
@@ -67,7 +67,7 @@ public partial class manage_Mail_TypeSet : CustomerPageAction
 
     protected void Lnk_Click(object sender, RepeaterCommandEventArgs e)
     {
-        if (e.CommandName == "DeleteAdmin")
+        if (e.CommandName == "DeleteType")
         {
             if (br.DelType(Convert.ToInt32(e.CommandArgument)))
             {
@@ -137,20 +137,20 @@ public partial class manage_Mail_TypeSet : CustomerPageAction
         if (UpPage <= 0)
         {
             UpPage = 0;
-            this.Nextpage.Enabled = false;
+            this.Uppage.Enabled = false;
         }
         else
         {
-            this.Nextpage.Enabled = true;
+            this.Uppage.Enabled = true;
         }
         this.Toppage.Text = "<a href=?Currentpage=0&txtPage=" + objPd.PageSize + "&type=" + HttpUtility.UrlEncode(Request["type"]) + ">首页</a>";
-        if (this.Nextpage.Enabled == true)
+        if (this.Uppage.Enabled == true)
         {
-            this.Nextpage.Text = "<a href=?Currentpage=" + UpPage.ToString() + "&txtPage=" + objPd.PageSize + "&type=" + HttpUtility.UrlEncode(Request["type"]) + ">上一页</a>";
+            this.Uppage.Text = "<a href=?Currentpage=" + UpPage.ToString() + "&txtPage=" + objPd.PageSize + "&type=" + HttpUtility.UrlEncode(Request["type"]) + ">上一页</a>";
         }
         else
         {
-            this.Nextpage.Text = "上一页";
+            this.Uppage.Text = "上一页";
         }
         if (this.Downpage.Enabled == true)
         {
@@ -162,7 +162,7 @@ public partial class manage_Mail_TypeSet : CustomerPageAction
         }
         this.Endpage.Text = "<a href=?Currentpage=" + EndPage.ToString() + "&txtPage=" + objPd.PageSize + "&type=" + HttpUtility.UrlEncode(Request["type"]) + ">尾页</a>";
         this.Nowpage.Text = currentPage.ToString();
-        this.PageSize.Text = allpage.ToString();
+        this.Allpage.Text = allpage.ToString();
 
         this.txtPage.Text = objPd.PageSize.ToString();
         this.DropDownList1.Items.Clear();
