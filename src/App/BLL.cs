@@ -60,7 +60,7 @@ namespace EvreTix.BLL
             return SqlHelper.ExecuteSql("INSERT INTO ZL_MailType (TypeName) VALUES (@name)", new NpgsqlParameter("name", model.TypeName));
         }
 
-        public bool UpdateReceive(M_MailType model)
+        public bool UpdateType(M_MailType model)
         {
             SqlHelper.ExecuteSql("UPDATE ZL_MailType SET TypeName=@name WHERE ID=@id", new NpgsqlParameter("name", model.TypeName), new NpgsqlParameter("id", model.ID));
             return true;
@@ -110,7 +110,7 @@ namespace EvreTix.BLL
 
         private NpgsqlParameter[] Parameters(M_MailReceive model)
         {
-            return new NpgsqlParameter[] { new NpgsqlParameter("id", model.ID), new NpgsqlParameter("name", model.FromName), new NpgsqlParameter("email", model.Remail), new NpgsqlParameter("type", model.Type), new NpgsqlParameter("time", model.CreateTime) };
+            return new NpgsqlParameter[] { new NpgsqlParameter("id", model.ID), new NpgsqlParameter("name", model.FromName), new NpgsqlParameter("email", model.ReEmail), new NpgsqlParameter("type", model.Type), new NpgsqlParameter("time", model.CreateTime) };
         }
     }
 

@@ -13,7 +13,7 @@ namespace EvreTix.Model
     {
         public int ID { get; set; }
         public string FromName { get; set; }
-        public string Remail { get; set; }
+        public string ReEmail { get; set; }
         public int Type { get; set; }
         public DateTime CreateTime { get; set; }
     }

@@ -55,7 +55,7 @@ public partial class manage_Mail_MailType : CustomerPageAction
         mt.ID = Convert.ToInt32(Request["Type"]);
         if (dt != null && dt.Rows.Count > 0)
         {
-            if (bt.UpdateReceive(mt))
+            if (bt.UpdateType(mt))
             {
                 Response.Write("<script>alert('修改成功！！！');location.href='TypeSet.aspx';</script>");
             }

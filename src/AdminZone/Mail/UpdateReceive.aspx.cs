@@ -97,7 +97,7 @@ public partial class manage_Mail_MailSet : CustomerPageAction
         }
         mm.ID = Convert.ToInt32(Request["ID"]);
         mm.FromName = tbxUserName.Text;
-        mm.Remail = tbxUserMail.Text;
+        mm.ReEmail = tbxUserMail.Text;
         mm.Type = Convert.ToInt32(Type.SelectedValue);
         mm.CreateTime = DateTime.Now;
         if (dt != null && dt.Rows.Count > 0)
